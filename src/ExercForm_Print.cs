@@ -93,6 +93,8 @@ namespace QuabeLix.PrintManager
 
             try
             {
+                // Mono hands every page the same Graphics, so this page's transforms are undone after it.
+                System.Drawing.Drawing2D.GraphicsState pageState = ev.Graphics.Save();
                 // The return value is discarded; the call recomputes printScale and printRect for
                 // currentPage, which matters in rink-only mode where each surface gets its own
                 // scale.
@@ -108,6 +110,7 @@ namespace QuabeLix.PrintManager
                 // PrintOnePage advances currentPage itself and reports false once currentPage
                 // passes printEndPage or the content runs out.
                 ev.HasMorePages = morePages;
+                ev.Graphics.Restore(pageState);
             }
             catch (Exception ex)
             {
@@ -229,9 +232,9 @@ namespace QuabeLix.PrintManager
                     tmpSeqPrinted = 1;
                     tmpSeqChk = 1;
                     tmpIsSurface = 0;
-                    // The header is counted once per page, scaled like the content, as in
-                    // NumOfPagesReq.
-                    pgHeight = (float)(printPageHeadHeight) * printScale;
+                    // The header is counted once per page, unscaled in page units, as the drawing
+                    // below and NumOfPagesReq count it.
+                    pgHeight = (float)(printPageHeadHeight);
                     tmpSeqSkipped = 0;
 
                     for (; tmpSeqSkipped < seqsToPrint; tmpSeqSkipped++)
@@ -300,7 +303,7 @@ namespace QuabeLix.PrintManager
                                 {
                                     // The new page starts with the header plus the sequence that
                                     // did not fit, which is the same reset NumOfPagesReq does.
-                                    pgHeight = (float)(printPageHeadHeight) * printScale + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
+                                    pgHeight = (float)(printPageHeadHeight) + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
                                 }
                                 else if (exercToPrint.getExerciSeq(tmpSeqSkipped).IamLegend == false &&
                                          exercToPrint.getExerciSeq(tmpSeqSkipped).getSurfCount() != 0)
@@ -535,8 +538,10 @@ namespace QuabeLix.PrintManager
                     else
                     {
                         // In rink-only mode the cursor jumps to the page bottom, so the next
-                        // sequence always overflows and only one surface prints per page.
+                        // sequence always overflows and only one surface prints per page; that
+                        // test reads the next sequence's first surface, which it always has.
                         tmpFloat = printRect.Height;
+                        tmpIsSurface = 0;
                     }
                 }
 
@@ -662,7 +667,7 @@ namespace QuabeLix.PrintManager
             // Count Sequences
             // ==========================================================
             tmpSeqPrinted = 1;
-            tmpSeqHeight = (float)(printPageHeadHeight) * printScale;
+            tmpSeqHeight = (float)(printPageHeadHeight);
 
             if (exercToPrint.DispRinkOnly == false)
             {
@@ -676,7 +681,7 @@ namespace QuabeLix.PrintManager
                     {
                         tmpSeqPrinted++;
 
-                        tmpSeqHeight = (float)(printPageHeadHeight) * printScale +
+                        tmpSeqHeight = (float)(printPageHeadHeight) +
                             (float)exercToPrint.getExerciSeq(i).OrgSize.Height * printScale;
                     }
                 }

@@ -96,10 +96,13 @@ namespace QuabeLix.PrintManager
 		{
 			try
 			{
+				// Mono hands every page the same Graphics, so this page's transforms are undone after it.
+				System.Drawing.Drawing2D.GraphicsState pageState = ev.Graphics.Save();
 				NumOfPagesReq(false);
 				// The rectangle width and height run from the margin to the page edge, so the
 				// right and bottom margins are not subtracted here.
 				ev.HasMorePages = PrintOnePage(ev.Graphics, new Rectangle(ev.MarginBounds.Left, ev.MarginBounds.Top, ev.PageBounds.Width - ev.MarginBounds.Left, ev.PageBounds.Height - ev.MarginBounds.Top), 0);
+				ev.Graphics.Restore(pageState);
 			}
 			catch (Exception e)
 			{
