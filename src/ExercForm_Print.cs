@@ -158,10 +158,10 @@ namespace QuabeLix.PrintManager
             BigBoss.PrintingPDF = true;
             try
             {
-                // Here NumOfPagesReq runs before currentPage is set, so in rink-only mode the
-                // scale comes from the previously current page, unlike in PreviewPage.
-                NumOfPagesReq(true);
+                // currentPage is set first, as in PreviewPage, so in rink-only mode the scale
+                // comes from this page's surface.
                 currentPage = pageNum;
+                NumOfPagesReq(true);
                 PrintOnePage(g,
                     new Rectangle(DefaultPageSettings.Margins.Left,
                     DefaultPageSettings.Margins.Top,

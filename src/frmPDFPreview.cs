@@ -130,8 +130,8 @@ namespace QuabeLix.PrintManager
 			cEdShowMarg.Text = PrintManager_Ressource.getStringValue("frmPDFPreview.CheckShowMarg_Text");
 
 			// Reselect the last used paper size. If none is selected, fall back to Letter.
-			comboBox1.SelectedItem = PrintManagerPrefs.LastUsedPDFPaperSize;
-			if(comboBox1.SelectedText=="")
+			comboBox1.SelectedIndex = comboBox1.FindStringExact(PrintManagerPrefs.LastUsedPDFPaperSize.PaperName);
+			if(comboBox1.SelectedIndex==-1)
 			{
 				comboBox1.SelectedItem = pSize1;
 			}
@@ -1108,11 +1108,12 @@ namespace QuabeLix.PrintManager
 			drawMargLinesBot(Color.Black, true);
 
 			// Convert the dragged preview positions back to page units by dividing by the preview
-			// scale. Right and bottom are measured from the page edges.
-			pDoc.DefaultPageSettings.Margins.Left = (int)(leftMarPos/prevBoxScale);
+			// scale. Right and bottom are measured from the page edges, of the bounds the lines were
+			// drawn in: they are set first, since under Mono the bounds leave the margins out.
 			pDoc.DefaultPageSettings.Margins.Right = (int)((float)pDoc.DefaultPageSettings.Bounds.Width - (rightMarPos/prevBoxScale));
-			pDoc.DefaultPageSettings.Margins.Top = (int)(topMarPos/prevBoxScale);
 			pDoc.DefaultPageSettings.Margins.Bottom = (int)((float)pDoc.DefaultPageSettings.Bounds.Height -(botMarPos/prevBoxScale));
+			pDoc.DefaultPageSettings.Margins.Left = (int)(leftMarPos/prevBoxScale);
+			pDoc.DefaultPageSettings.Margins.Top = (int)(topMarPos/prevBoxScale);
 
 			this.updateFormContent(pDoc);
 		}

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Drawing.Printing;
 using QuabeLix.DrawTools.Draw;
@@ -46,21 +47,26 @@ public class LayoutTests
 	}
 
 	/// <summary>
-	/// Draws each page and reads down one column the surface outlines on it; returns the height of
-	/// each outline, page by page.
+	/// Draws the pages, each page in preview or else as the PDF draws it, and reads down one column
+	/// the surface outlines on it; returns the height of each outline, page by page.
 	/// </summary>
-	static List<List<int>> Outlines(Form_Print doc, int column)
+	static List<List<int>> Outlines(Form_Print doc, int column, bool pdf = false, params int[] order)
 	{
 		List<List<int>> pages = new List<List<int>>();
+		if (order.Length == 0)
+			order = Enumerable.Range(1, doc.numOfPages).ToArray();
 		Ui.Drive(() =>
 		{
-			for (int page = 1; page <= doc.numOfPages; page++)
+			foreach (int page in order)
 			{
 				using (Bitmap bmp = new Bitmap(1000, 1000))
 				using (Graphics g = Graphics.FromImage(bmp))
 				{
 					g.Clear(Color.White);
-					doc.PreviewPage(g, page, 1);
+					if (pdf)
+						doc.PDFPage(g, page);
+					else
+						doc.PreviewPage(g, page, 1);
 					List<int> edges = new List<int>();
 					for (int y = 1; y < bmp.Height; y++)
 						if (bmp.GetPixel(column, y).R < 128 && bmp.GetPixel(column, y - 1).R >= 128)
@@ -93,11 +99,16 @@ public class LayoutTests
 		ex.DispRinkOnly = true;
 		ExercForm_Print doc = Page(new ExercForm_Print(ex));
 		Assert.Equal(3, doc.numOfPages);
-		List<List<int>> pages = Outlines(doc, 400);
-		Assert.Equal(3, pages.Count);
-		Assert.InRange(pages[0][0], 498, 502);
-		Assert.InRange(pages[1][0], 966, 970);
-		Assert.InRange(pages[2][0], 248, 252);
+		AssertOneOutlineEach(new[] { 500, 968, 250 }, Outlines(doc, 400));
+		// A PDF page takes its own surface's scale whichever page was drawn before it.
+		AssertOneOutlineEach(new[] { 250, 968, 500 }, Outlines(doc, 400, true, 3, 2, 1));
+	}
+
+	static void AssertOneOutlineEach(int[] heights, List<List<int>> pages)
+	{
+		Assert.Equal(heights.Length, pages.Count);
+		for (int i = 0; i < heights.Length; i++)
+			Assert.InRange(Assert.Single(pages[i]), heights[i] - 3, heights[i] + 3);
 	}
 
 	[Fact]

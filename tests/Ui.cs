@@ -37,7 +37,7 @@ static class Ui
 			last = top;
 			if (pending.Count == 0 || DateTime.Now >= deadline)
 			{
-				failures.Add("unexpected window " + top.GetType().Name + ": " + string.Join(" | ", All(top).Select(c => c.Text)));
+				failures.Add("unexpected window " + top.GetType().Name + ": " + string.Join(" | ", All(top).Select(c => c.GetType().Name + ":" + c.Name + ":" + c.Text)));
 				top.Close();
 				return;
 			}
@@ -51,9 +51,14 @@ static class Ui
 		timer.Start();
 		try { job(); }
 		finally { timer.Stop(); }
-		Assert.Empty(failures);
-		Assert.Empty(pending);
+		Assert.True(failures.Count == 0, string.Join("\n", failures));
+		Assert.All(pending, step => Assert.Same(Pass, step));
 	}
+
+	/// <summary>
+	/// Answers a window that may close by itself before it is seen.
+	/// </summary>
+	public static readonly Action<Form> Pass = form => { };
 
 	public static IEnumerable<Control> All(Control parent)
 	{
@@ -84,6 +89,7 @@ static class Ui
 		PrintManagerPrefs.StoredPDFPageSettings = new PageSettings();
 		PrintManagerPrefs.StoredPrinterSettings = new PrinterSettings();
 		PrintManagerPrefs.StoredPDFPrintSettings = new PrinterSettings();
+		PrintManagerPrefs.LastUsedPDFPaperSize = new PaperSize("n/a", 850, 1100);
 		Registry.CurrentUser.DeleteSubKeyTree(UtilsPref.PrefKey, false);
 	}
 
