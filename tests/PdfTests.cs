@@ -26,9 +26,9 @@ public class PdfTests : IDisposable
 		PDFControl.licensed = false;
 	}
 
-	static string Text<T>(Form dialog, string end) where T : Control
+	static string LabelEnding(Form dialog, string end)
 	{
-		return Ui.All(dialog).OfType<T>().First(c => c.Text.EndsWith(end)).Text;
+		return Ui.All(dialog).OfType<Label>().First(c => c.Text.EndsWith(end)).Text;
 	}
 
 	/// <summary>
@@ -38,7 +38,7 @@ public class PdfTests : IDisposable
 	{
 		ComboBox papers = Ui.All(dialog).OfType<ComboBox>().First();
 		papers.SelectedIndex = papers.FindStringExact(paper);
-		pageCount = int.Parse(Text<Label>(dialog, " page(s)").Split(' ')[0]);
+		pageCount = int.Parse(LabelEnding(dialog, " page(s)").Split(' ')[0]);
 	}
 
 	void AssertPdf(int width, int height)
@@ -117,13 +117,13 @@ public class PdfTests : IDisposable
 			dialog =>
 			{
 				Ui.Find<RadioButton>(dialog, "Rink only").Checked = true;
-				Assert.Equal("7 page(s)", Text<Label>(dialog, " page(s)"));
+				Assert.Equal("7 page(s)", LabelEnding(dialog, " page(s)"));
 				for (int page = 1; page < 7; page++)
 					Ui.Click(dialog, ">");
-				Assert.Equal("Page 7", Text<Label>(dialog, "7"));
+				Assert.Equal("Page 7", LabelEnding(dialog, "7"));
 				Ui.Find<RadioButton>(dialog, "Full template").Checked = true;
-				Assert.Equal("3 page(s)", Text<Label>(dialog, " page(s)"));
-				Assert.Equal("Page 3", Text<Label>(dialog, "3"));
+				Assert.Equal("3 page(s)", LabelEnding(dialog, " page(s)"));
+				Assert.Equal("Page 3", LabelEnding(dialog, "3"));
 				Assert.Equal(3, PrintManagerPrefs.StoredPDFPrintSettings.ToPage);
 				Assert.False(Ui.Find<Button>(dialog, ">").Enabled);
 				Ui.Click(dialog, "Cancel");
