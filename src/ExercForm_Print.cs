@@ -73,8 +73,13 @@ namespace QuabeLix.PrintManager
             printStartPage = PrinterSettings.FromPage;
             printEndPage = PrinterSettings.ToPage;
 
-            // Printing starts at FromPage; when FromPage is zero the skip block in PrintOnePage is
-            // still entered for any page other than 1.
+            // FromPage and ToPage stay zero until a page range is set; zero then means all pages.
+            if (printStartPage == 0)
+                printStartPage = 1;
+            if (printEndPage == 0)
+                printEndPage = numOfPages;
+
+            // Printing starts at FromPage.
             currentPage = printStartPage;
 
             try
@@ -308,7 +313,7 @@ namespace QuabeLix.PrintManager
                                 else if (exercToPrint.getExerciSeq(tmpSeqSkipped).IamLegend == false &&
                                          exercToPrint.getExerciSeq(tmpSeqSkipped).getSurfCount() != 0)
                                 {
-                                    pgHeight = (float)(printPageHeadHeight) * printScale + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
+                                    pgHeight = (float)(printPageHeadHeight) + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
                                 }
                                 else
                                 {
@@ -540,7 +545,13 @@ namespace QuabeLix.PrintManager
                         // In rink-only mode the cursor jumps to the page bottom, so the next
                         // sequence always overflows and only one surface prints per page; that
                         // test reads the next sequence's first surface, which it always has.
+                        // A further surface of this sequence takes the next page itself.
                         tmpFloat = printRect.Height;
+                        if (tmpIsSurface + 1 < exercToPrint.getExerciSeq(sq).getSurfCount())
+                        {
+                            currentPage++;
+                            return currentPage <= printEndPage;
+                        }
                         tmpIsSurface = 0;
                     }
                 }

@@ -74,6 +74,11 @@ namespace QuabeLix.PrintManager
 			numOfPages = NumOfPagesReq(false);
 			printStartPage = PrinterSettings.FromPage;
 			printEndPage = PrinterSettings.ToPage;
+			// FromPage and ToPage stay zero until a page range is set; zero then means all pages.
+			if (printStartPage == 0)
+				printStartPage = 1;
+			if (printEndPage == 0)
+				printEndPage = numOfPages;
 			currentPage = printStartPage;
 
 			try

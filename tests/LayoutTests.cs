@@ -111,6 +111,32 @@ public class LayoutTests
 			Assert.InRange(Assert.Single(pages[i]), heights[i] - 3, heights[i] + 3);
 	}
 
+	/// <summary>
+	/// Prints doc through its PrintForm, the page range of its printer settings left unset, and
+	/// returns the number of pages printed.
+	/// </summary>
+	static int PrintedPages(Form_Print doc)
+	{
+		PreviewPrintController pages = new PreviewPrintController();
+		doc.PrintController = pages;
+		Ui.Drive(doc.PrintForm);
+		return pages.GetPreviewPageInfo().Length;
+	}
+
+	[Fact]
+	public void PrintingWithoutAPageRangePrintsEveryPageAndEverySurface()
+	{
+		Size rink = new Size(1800, 610);
+		Assert.Equal(3, PrintedPages(Page(new ExercForm_Print(Exercise(Seq(650, rink), Seq(650, rink), Seq(650, rink), Seq(650, rink), Seq(650, rink))))));
+		// The last sequence's further surfaces each take a page of their own.
+		Exercice ex = Exercise(Seq(650, new Size(1000, 500), new Size(500, 500), new Size(500, 250)), Seq(200));
+		ex.DispRinkOnly = true;
+		Assert.Equal(3, PrintedPages(Page(new ExercForm_Print(ex))));
+		SeanceEntrainement plan = new SeanceEntrainement { Title = "plan" };
+		plan.addExercice(Exercise(Seq(650, rink), Seq(650, rink), Seq(650, rink), Seq(650, rink)));
+		Assert.Equal(2, PrintedPages(Page(new PractForm_Print(plan))));
+	}
+
 	[Fact]
 	public void PracticePlanPrintsItsHeaderOnTheFirstPageAndEverySequenceOnce()
 	{
