@@ -722,7 +722,7 @@ namespace QuabeLix.PrintManager
 
 			e.Graphics.EndContainer(container);
 
-			System.Drawing.Pen gridPen = new System.Drawing.Pen(new System.Drawing.SolidBrush(Color.Blue), 2);
+			System.Drawing.Pen gridPen = new System.Drawing.Pen(Color.Blue, 2);
 			float[] dashVals = {1, 1};
 			gridPen.DashPattern = dashVals;
 
@@ -741,6 +741,7 @@ namespace QuabeLix.PrintManager
 				e.Graphics.DrawLine(gridPen, new PointF(0,topMarPos), new PointF(PreviewPanel.Width, topMarPos));
 				e.Graphics.DrawLine(gridPen, new PointF(0,botMarPos), new PointF(PreviewPanel.Width, botMarPos));
 			}
+			gridPen.Dispose();
 		}
 
 
@@ -846,10 +847,15 @@ namespace QuabeLix.PrintManager
 				pdfControl1.SetLicense("LICENSE_NAME", "LICENSE_KEY", 0u)&&
 				pdfControl1.BeginDoc(Filename))
 			{
-				// Paper size and the left and top margins are scaled in place by 0.72 * 2 before
-				// any page is drawn, so the bitmap is twice the PDF page size. Letter: 850 * 1.44
-				// = 1224 pixels wide, and StartPage gets 1224 / 2 = 612. Right and bottom margins
-				// are not scaled here.
+				// Paper size and the left and top margins are scaled by 0.72 * 2 before any page
+				// is drawn, so the bitmap is twice the PDF page size. Letter: 850 * 1.44 = 1224
+				// pixels wide, and StartPage gets 1224 / 2 = 612. Right and bottom margins are not
+				// scaled here. Copies are scaled: the paper and margins shared with the paper list
+				// and the preferences get their own objects back after the export.
+				PaperSize paperSize = pDoc.DefaultPageSettings.PaperSize;
+				Margins margins = pDoc.DefaultPageSettings.Margins;
+				pDoc.DefaultPageSettings.PaperSize = new PaperSize(paperSize.PaperName, paperSize.Width, paperSize.Height);
+				pDoc.DefaultPageSettings.Margins = (Margins)margins.Clone();
 				pDoc.DefaultPageSettings.PaperSize.Width = (int)((float)pDoc.DefaultPageSettings.PaperSize.Width*pkxScale*pdfScale);
 				pDoc.DefaultPageSettings.PaperSize.Height = (int)((float)pDoc.DefaultPageSettings.PaperSize.Height*pkxScale*pdfScale);
 				pDoc.DefaultPageSettings.Margins.Left = (int)((float)pDoc.DefaultPageSettings.Margins.Left*pkxScale*pdfScale);
@@ -889,6 +895,7 @@ namespace QuabeLix.PrintManager
 
 					Bitmap PDFBmp = new Bitmap(bmp);
 					pdfControl1.DrawImage(PDFBmp);
+					PDFBmp.Dispose();
 
 					pdfControl1.EndPage();
 
@@ -902,6 +909,8 @@ namespace QuabeLix.PrintManager
 					}
 				}
 				pdfControl1.EndDoc();
+				pDoc.DefaultPageSettings.PaperSize = paperSize;
+				pDoc.DefaultPageSettings.Margins = margins;
 
 				// The mail popup opens only after EndDoc, so the attachment is the finished file.
 				if(toEmail)
@@ -1098,22 +1107,28 @@ namespace QuabeLix.PrintManager
 			{
 				this.resetFromTo();
 			}
-			dragLeftMar=false;
-			dragRightMar=false;
-			dragTopMar=false;
-			dragBotMar=false;
 			drawMargLinesLeft(Color.Black, true);
 			drawMargLinesRight(Color.Black, true);
 			drawMargLinesTop(Color.Black, true);
 			drawMargLinesBot(Color.Black, true);
 
 			// Convert the dragged preview positions back to page units by dividing by the preview
-			// scale. Right and bottom are measured from the page edges, of the bounds the lines were
-			// drawn in: they are set first, since under Mono the bounds leave the margins out.
-			pDoc.DefaultPageSettings.Margins.Right = (int)((float)pDoc.DefaultPageSettings.Bounds.Width - (rightMarPos/prevBoxScale));
-			pDoc.DefaultPageSettings.Margins.Bottom = (int)((float)pDoc.DefaultPageSettings.Bounds.Height -(botMarPos/prevBoxScale));
-			pDoc.DefaultPageSettings.Margins.Left = (int)(leftMarPos/prevBoxScale);
-			pDoc.DefaultPageSettings.Margins.Top = (int)(topMarPos/prevBoxScale);
+			// scale, rounded so that a line let go where it was keeps its margin; only a dragged
+			// line sets its margin. Right and bottom are measured from the page edges, of the
+			// bounds the lines were drawn in: they are set first, since under Mono the bounds leave
+			// the margins out.
+			if(dragRightMar)
+				pDoc.DefaultPageSettings.Margins.Right = (int)Math.Round((float)pDoc.DefaultPageSettings.Bounds.Width - (rightMarPos/prevBoxScale));
+			if(dragBotMar)
+				pDoc.DefaultPageSettings.Margins.Bottom = (int)Math.Round((float)pDoc.DefaultPageSettings.Bounds.Height -(botMarPos/prevBoxScale));
+			if(dragLeftMar)
+				pDoc.DefaultPageSettings.Margins.Left = (int)Math.Round(leftMarPos/prevBoxScale);
+			if(dragTopMar)
+				pDoc.DefaultPageSettings.Margins.Top = (int)Math.Round(topMarPos/prevBoxScale);
+			dragLeftMar=false;
+			dragRightMar=false;
+			dragTopMar=false;
+			dragBotMar=false;
 
 			this.updateFormContent(pDoc);
 		}

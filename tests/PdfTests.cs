@@ -76,6 +76,8 @@ public class PdfTests : IDisposable
 		Assert.True(saved);
 		// The bitmap is 1.44 times the paper in hundredths of an inch, and the page half of it in points.
 		AssertPdf(594, 841);
+		// The scaling served this export alone: the stored paper keeps its size.
+		Assert.Equal(826, PrintManagerPrefs.StoredPDFPageSettings.PaperSize.Width);
 	}
 
 	[Fact]
@@ -148,6 +150,12 @@ public class PdfTests : IDisposable
 				Mouse(page, "OnMouseUp", MouseButtons.Left, x + 20);
 				Assert.InRange(Margin("PDFLeftMarg"), (int)((x + 20) / scale) - 1, (int)((x + 20) / scale) + 1);
 				Assert.InRange(Margin("PDFRightMarg"), 49, 50);
+				// A click that drags no line changes no margin, even where hidden lines were reset.
+				Ui.Find<CheckBox>(dialog, "Show margins").Checked = false;
+				Ui.Click(dialog, "Reset margins");
+				Mouse(page, "OnMouseDown", MouseButtons.Left, page.Width / 2);
+				Mouse(page, "OnMouseUp", MouseButtons.Left, page.Width / 2);
+				Assert.Equal("50 50 25 50", string.Join(" ", new[] { "PDFLeftMarg", "PDFRightMarg", "PDFTopMarg", "PDFLowerMarg" }.Select(Margin)));
 				Ui.Click(dialog, "Cancel");
 			});
 		Ui.Drive(() => new PrintMngr().PDFForm(Ui.ExerciseForm(), file),
