@@ -46,6 +46,7 @@ namespace QuabeLix.PrintManager
 				frmPrintPreview frmPrintPreview = new frmPrintPreview(pDoc, practicePlan);
 
 				frmPrintPreview.ShowDialog();
+				frmPrintPreview.Dispose();
 			}
 			else
 				PrintIci();
@@ -66,6 +67,7 @@ namespace QuabeLix.PrintManager
 				frmPrintPreview frmPrintPreview = new frmPrintPreview(pDoc, practicePlan);
 
 				frmPrintPreview.ShowDialog();
+				frmPrintPreview.Dispose();
 			}
 			else
 				PrintIci();
@@ -113,6 +115,7 @@ namespace QuabeLix.PrintManager
 				frmPrintPreview frmPrintPreview = new frmPrintPreview(pDoc, practicePlan);
 
 				frmPrintPreview.ShowDialog();
+				frmPrintPreview.Dispose();
 			}
 			else
 				PrintIci();
@@ -158,6 +161,7 @@ namespace QuabeLix.PrintManager
 				// count this print against the remaining prints
 				GlobalPrefs.DecNumPrintLeft();
 			}
+			printDialog1.Dispose();
 		}
 
 		// Makes PDF Files

@@ -143,6 +143,7 @@ namespace QuabeLix.PrintManager
 				GlobalPrefs.DecNumPrintLeft();
 				Close();
 			}
+			printDialog1.Dispose();
 		}
 	}
 }
