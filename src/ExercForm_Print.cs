@@ -94,8 +94,6 @@ namespace QuabeLix.PrintManager
 
         protected override void OnPrintPage(PrintPageEventArgs ev)
         {
-            bool morePages;
-
             try
             {
                 // Mono hands every page the same Graphics, so this page's transforms are undone after it.
@@ -106,15 +104,14 @@ namespace QuabeLix.PrintManager
                 NumOfPagesReq(false);
                 // The layout rectangle runs from the top-left margin to the far edge of the page,
                 // so its width and height take in the right and bottom margins as well.
-                morePages = PrintOnePage(ev.Graphics, 
+                // PrintOnePage advances currentPage itself and reports false once currentPage
+                // passes printEndPage or the content runs out.
+                ev.HasMorePages = PrintOnePage(ev.Graphics, 
                     new Rectangle(ev.MarginBounds.Left,
                     ev.MarginBounds.Top,
                     ev.PageBounds.Width - ev.MarginBounds.Left,
                     ev.PageBounds.Height - ev.MarginBounds.Top),
                     0);
-                // PrintOnePage advances currentPage itself and reports false once currentPage
-                // passes printEndPage or the content runs out.
-                ev.HasMorePages = morePages;
                 ev.Graphics.Restore(pageState);
             }
             catch (Exception ex)

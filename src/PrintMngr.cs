@@ -123,10 +123,8 @@ namespace QuabeLix.PrintManager
 
 		public void PrintIci()
 		{
-			int reqNumOfPages =1;
-
 			// Pages are counted first so that the dialog's page range covers the whole document.
-			reqNumOfPages = pDoc.NumOfPagesReq(false);
+			int reqNumOfPages = pDoc.NumOfPagesReq(false);
 
 			PrintDialog printDialog1 = new PrintDialog();
 			printDialog1.AllowPrintToFile = false;

@@ -1246,7 +1246,6 @@ namespace QuabeLix.PrintManager
 			if(autoPdf)
 			{
 				toEmail = true;
-				emailFileName = emailFileName;
 				PDFIt_Click(null, new EventArgs());
 				toEmail = false;
 			}
