@@ -236,14 +236,14 @@ namespace QuabeLix.PrintManager
                     tmpIsSurface = 0;
                     // The header is counted once per page, unscaled in page units, as the drawing
                     // below and NumOfPagesReq count it.
-                    pgHeight = (float)(printPageHeadHeight);
+                    pgHeight = printPageHeadHeight;
                     tmpSeqSkipped = 0;
 
                     for (; tmpSeqSkipped < seqsToPrint; tmpSeqSkipped++)
                     {
                         if (exercToPrint.DispRinkOnly == false)
                         {
-                            pgHeight = pgHeight + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
+                            pgHeight = pgHeight + exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
                         }
                         else
                         {
@@ -265,7 +265,7 @@ namespace QuabeLix.PrintManager
 
                                         if (tmpSurfSkipped == currentPage)
                                         {
-                                            pgHeight = pgHeight + (float)exercToPrint.getExerciSeq(sq).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
+                                            pgHeight = pgHeight + exercToPrint.getExerciSeq(sq).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
                                             tmpSeqChk = 0;
                                             break;
                                         }
@@ -305,12 +305,12 @@ namespace QuabeLix.PrintManager
                                 {
                                     // The new page starts with the header plus the sequence that
                                     // did not fit, which is the same reset NumOfPagesReq does.
-                                    pgHeight = (float)(printPageHeadHeight) + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
+                                    pgHeight = printPageHeadHeight + exercToPrint.getExerciSeq(tmpSeqSkipped).OrgSize.Height * printScale;
                                 }
                                 else if (exercToPrint.getExerciSeq(tmpSeqSkipped).IamLegend == false &&
                                          exercToPrint.getExerciSeq(tmpSeqSkipped).getSurfCount() != 0)
                                 {
-                                    pgHeight = (float)(printPageHeadHeight) + (float)exercToPrint.getExerciSeq(tmpSeqSkipped).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
+                                    pgHeight = printPageHeadHeight + exercToPrint.getExerciSeq(tmpSeqSkipped).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
                                 }
                                 else
                                 {
@@ -477,14 +477,14 @@ namespace QuabeLix.PrintManager
                     {
                         // Unscaled cursor plus unscaled sequence height, then scaled, gives the
                         // bottom of this sequence on the page.
-                        pgHeight = (tmpFloat / printScale) + (float)exercToPrint.getExerciSeq(sq).OrgSize.Height;
+                        pgHeight = (tmpFloat / printScale) + exercToPrint.getExerciSeq(sq).OrgSize.Height;
 
                         pgHeight = pgHeight * printScale;
                     }
                     else if (exercToPrint.getExerciSeq(sq).IamLegend == false &&
                              exercToPrint.getExerciSeq(sq).getSurfCount() != 0)
                     {
-                        pgHeight = tmpFloat + (float)exercToPrint.getExerciSeq(sq).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
+                        pgHeight = tmpFloat + exercToPrint.getExerciSeq(sq).getSurface(tmpIsSurface).SizeSurface.Height * printScale;
                     }
                     else
                     {
@@ -535,7 +535,7 @@ namespace QuabeLix.PrintManager
                     // ==========================================================
                     if (exercToPrint.DispRinkOnly == false)
                     {
-                        tmpFloat = tmpFloat + (float)exercToPrint.getExerciSeq(sq).OrgSize.Height * printScale;
+                        tmpFloat = tmpFloat + exercToPrint.getExerciSeq(sq).OrgSize.Height * printScale;
                     }
                     else
                     {
@@ -622,7 +622,7 @@ namespace QuabeLix.PrintManager
             {
                 // Scale to fit the widest sequence across the printable width, e.g. 650 wide over
                 // 1300 gives 0.5.
-                printScale = (float)printRect.Width / (float)tmpCanvasW;
+                printScale = (float)printRect.Width / tmpCanvasW;
             }
             else
             {
@@ -643,18 +643,18 @@ namespace QuabeLix.PrintManager
                             // ==========================================================
                             if (tmpSeqPrinted == currentPage)
                             {
-                                printScale = (float)printRect.Width / (float)exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Width;
+                                printScale = (float)printRect.Width / exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Width;
                                 tmpCanvasW = exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Width;
                                 tmpCanvasH = exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Height;
 
-                                if (((float)exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Height *
+                                if ((exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Height *
                                     printScale) + printPageHeadHeight > printRect.Height)
                                 {
                                     // The 2 units of slack stop the scaled surface from hitting
                                     // the exact bottom, which the strict greater-than checks would
                                     // count as overflow.
                                     printScale = ((float)(printRect.Height - printPageHeadHeight - 2) /
-                                        (float)exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Height);
+                                        exercToPrint.getExerciSeq(sq).getSurface(tmpSurfPrinted).SizeSurface.Height);
                                 }
 
                                 break;
@@ -666,16 +666,16 @@ namespace QuabeLix.PrintManager
 
             // The width scale is used unless the tallest sequence would be too tall; then height
             // sets the scale, so one sequence never needs more than a page.
-            if (exercToPrint.DispRinkOnly == false && ((float)tmpCanvasH * printScale > printRect.Height))
+            if (exercToPrint.DispRinkOnly == false && (tmpCanvasH * printScale > printRect.Height))
             {
-                printScale = ((float)(printRect.Height - printPageHeadHeight - 2) / (float)tmpCanvasH);
+                printScale = ((float)(printRect.Height - printPageHeadHeight - 2) / tmpCanvasH);
             }
 
 
             // Count Sequences
             // ==========================================================
             tmpSeqPrinted = 1;
-            tmpSeqHeight = (float)(printPageHeadHeight);
+            tmpSeqHeight = printPageHeadHeight;
 
             if (exercToPrint.DispRinkOnly == false)
             {
@@ -689,8 +689,8 @@ namespace QuabeLix.PrintManager
                     {
                         tmpSeqPrinted++;
 
-                        tmpSeqHeight = (float)(printPageHeadHeight) +
-                            (float)exercToPrint.getExerciSeq(i).OrgSize.Height * printScale;
+                        tmpSeqHeight = printPageHeadHeight +
+                            exercToPrint.getExerciSeq(i).OrgSize.Height * printScale;
                     }
                 }
             }

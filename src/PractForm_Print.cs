@@ -207,9 +207,9 @@ namespace QuabeLix.PrintManager
 					for (h=0;h<drillsToPrint;h++)
 					{
 						seqStart = 0;
-						for (seqCounter=0;seqCounter<(seanceToPrint.getExercice(h) as ConteneurExercice).sequenceCount();seqCounter++)
+						for (seqCounter=0;seqCounter<seanceToPrint.getExercice(h).sequenceCount();seqCounter++)
 						{
-							currentHeight += (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(seqCounter).OrgSize.Height * printScale;
+							currentHeight += seanceToPrint.getExercice(h).getExerciSeq(seqCounter).OrgSize.Height * printScale;
 
 							if (currentHeight > printRect.Height)
 							{
@@ -225,7 +225,7 @@ namespace QuabeLix.PrintManager
 								else
 								{
 									// if not, we have to reevaluate from this sequence and start counting
-									currentHeight = printPageHeadHeight * printScale + (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(seqCounter).OrgSize.Height * printScale;
+									currentHeight = printPageHeadHeight * printScale + seanceToPrint.getExercice(h).getExerciSeq(seqCounter).OrgSize.Height * printScale;
 								}
 							}
 						}
@@ -355,12 +355,12 @@ namespace QuabeLix.PrintManager
 
 				for (h=drillStart;h<drillsToPrint ;h++)
 				{
-					for (seqCounter=seqStart;seqCounter<(seanceToPrint.getExercice(h)as ConteneurExercice).sequenceCount();seqCounter++)
+					for (seqCounter=seqStart;seqCounter<seanceToPrint.getExercice(h).sequenceCount();seqCounter++)
 					{
 						// Only the first drill drawn resumes at seqStart; later drills start at
 						// sequence 0.
 						seqStart = 0;		// reset seqStart to 0 if it has changed originaly
-						currentHeight += (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(seqCounter).OrgSize.Height * printScale;
+						currentHeight += seanceToPrint.getExercice(h).getExerciSeq(seqCounter).OrgSize.Height * printScale;
 
 						// This sequence does not fit; currentPage moves to the next page and
 						// drawing stops. The caller is told to continue only while the next page
@@ -378,9 +378,9 @@ namespace QuabeLix.PrintManager
 			            g.TranslateTransform(marginRect.Left / printScale, (marginRect.Top + initialHDelta) / printScale);
 
 						// PrintIt now accounts ONLY for the shape itself
-						(seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(seqCounter).PrintIt(g,currentRect,printScale,marginRect,prevBoxScale, 0);
+						seanceToPrint.getExercice(h).getExerciSeq(seqCounter).PrintIt(g,currentRect,printScale,marginRect,prevBoxScale, 0);
 						g.EndContainer(transState);
-						initialHDelta += (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(seqCounter).OrgSize.Height * printScale;			// add height of sequence to page height
+						initialHDelta += seanceToPrint.getExercice(h).getExerciSeq(seqCounter).OrgSize.Height * printScale;			// add height of sequence to page height
 					}
 				}
 
@@ -420,19 +420,19 @@ namespace QuabeLix.PrintManager
 
 			for (h=0;h<drillsToPrint;h++)
 					{
-						for (i=0;i<(seanceToPrint.getExercice(h)as ConteneurExercice).sequenceCount();i++)
+						for (i=0;i<seanceToPrint.getExercice(h).sequenceCount();i++)
 						{
-							largestWidth = Math.Max(largestWidth, (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(i).OrgSize.Width);
-							largestHeight = Math.Max(largestHeight, (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(i).OrgSize.Height);
+							largestWidth = Math.Max(largestWidth, seanceToPrint.getExercice(h).getExerciSeq(i).OrgSize.Width);
+							largestHeight = Math.Max(largestHeight, seanceToPrint.getExercice(h).getExerciSeq(i).OrgSize.Height);
 						}
 					}
 			// set up the rectangle that defines the print area
 			printRect = DefaultPageSettings.Bounds;
 			printRect.X = DefaultPageSettings.Margins.Left;
 			printRect.Y = DefaultPageSettings.Margins.Top;
-			printRect.Width -= (int)(DefaultPageSettings.Margins.Left
+			printRect.Width -= (DefaultPageSettings.Margins.Left
 				+ DefaultPageSettings.Margins.Right);
-			printRect.Height -= (int)(DefaultPageSettings.Margins.Top
+			printRect.Height -= (DefaultPageSettings.Margins.Top
 				+ DefaultPageSettings.Margins.Bottom);
 
 			// now calculate a scale factor so that the biggest sequence fits in one page 
@@ -450,16 +450,16 @@ namespace QuabeLix.PrintManager
 
 			for (h=0;h<drillsToPrint;h++)
 			{
-				for (i=0;i<(seanceToPrint.getExercice(h)as ConteneurExercice).sequenceCount();i++)
+				for (i=0;i<seanceToPrint.getExercice(h).sequenceCount();i++)
 				{
-					currentHDelta += (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(i).OrgSize.Height * printScale;
+					currentHDelta += seanceToPrint.getExercice(h).getExerciSeq(i).OrgSize.Height * printScale;
 
 					if (currentHDelta > printRect.Height)
 					{
 						pageCounter++;
 						// Same break rule as PrintOnePage; keep the two in step or page numbers
 						// and content will not match.
-						currentHDelta = printPageHeadHeight * printScale + (seanceToPrint.getExercice(h) as ConteneurExercice).getExerciSeq(i).OrgSize.Height * printScale;
+						currentHDelta = printPageHeadHeight * printScale + seanceToPrint.getExercice(h).getExerciSeq(i).OrgSize.Height * printScale;
 					}
 				}
 			}

@@ -630,16 +630,16 @@ namespace QuabeLix.PrintManager
 			// full width; if the scaled height would be too tall, scale to the height instead. For
 			// example, a Letter page of 850 x 1100 in a 200 x 200 box gives 200/850 = 0.235,
 			// height 259 > 200, so the scale becomes 200/1100 = 0.18 and the panel is 154 x 200.
-			prevBoxScale = (float)prevMaxWidth/(float) pSize.Width;
-			if((float)pSize.Height*prevBoxScale>prevMaxHeight)
+			prevBoxScale = (float)prevMaxWidth/pSize.Width;
+			if(pSize.Height*prevBoxScale>prevMaxHeight)
 			{
-				prevBoxScale = (float)prevMaxHeight/(float)pSize.Height;
+				prevBoxScale = (float)prevMaxHeight/pSize.Height;
 				PreviewPanel.Height = prevMaxHeight;
-				PreviewPanel.Width = (int)((float)pSize.Width*prevBoxScale);
+				PreviewPanel.Width = (int)(pSize.Width*prevBoxScale);
 			}
 			else
 			{
-				PreviewPanel.Height = (int)((float)pSize.Height*prevBoxScale);
+				PreviewPanel.Height = (int)(pSize.Height*prevBoxScale);
 				PreviewPanel.Width = prevMaxWidth;
 			}
 
@@ -733,9 +733,9 @@ namespace QuabeLix.PrintManager
 				leftMarPos = pDoc.DefaultPageSettings.Margins.Left	*prevBoxScale;
 				// The right and bottom lines sit at the page size minus the margin, measured from
 				// the top left of the panel.
-				rightMarPos = ((float)pDoc.DefaultPageSettings.Bounds.Width-(float)pDoc.DefaultPageSettings.Margins.Right)*prevBoxScale;
+				rightMarPos = (pDoc.DefaultPageSettings.Bounds.Width-pDoc.DefaultPageSettings.Margins.Right)*prevBoxScale;
 				topMarPos = pDoc.DefaultPageSettings.Margins.Top	*prevBoxScale;
-				botMarPos = ((float)pDoc.DefaultPageSettings.Bounds.Height-(float)pDoc.DefaultPageSettings.Margins.Bottom)*prevBoxScale;
+				botMarPos = (pDoc.DefaultPageSettings.Bounds.Height-pDoc.DefaultPageSettings.Margins.Bottom)*prevBoxScale;
 				e.Graphics.DrawLine(gridPen, new PointF(leftMarPos, 0), new PointF(leftMarPos, PreviewPanel.Height));
 				e.Graphics.DrawLine(gridPen, new PointF(rightMarPos, 0), new PointF(rightMarPos, PreviewPanel.Height));
 				e.Graphics.DrawLine(gridPen, new PointF(0,topMarPos), new PointF(PreviewPanel.Width, topMarPos));
@@ -856,10 +856,10 @@ namespace QuabeLix.PrintManager
 				Margins margins = pDoc.DefaultPageSettings.Margins;
 				pDoc.DefaultPageSettings.PaperSize = new PaperSize(paperSize.PaperName, paperSize.Width, paperSize.Height);
 				pDoc.DefaultPageSettings.Margins = (Margins)margins.Clone();
-				pDoc.DefaultPageSettings.PaperSize.Width = (int)((float)pDoc.DefaultPageSettings.PaperSize.Width*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.PaperSize.Height = (int)((float)pDoc.DefaultPageSettings.PaperSize.Height*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.Margins.Left = (int)((float)pDoc.DefaultPageSettings.Margins.Left*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.Margins.Top = (int)((float)pDoc.DefaultPageSettings.Margins.Top*pkxScale*pdfScale);
+				pDoc.DefaultPageSettings.PaperSize.Width = (int)(pDoc.DefaultPageSettings.PaperSize.Width*pkxScale*pdfScale);
+				pDoc.DefaultPageSettings.PaperSize.Height = (int)(pDoc.DefaultPageSettings.PaperSize.Height*pkxScale*pdfScale);
+				pDoc.DefaultPageSettings.Margins.Left = (int)(pDoc.DefaultPageSettings.Margins.Left*pkxScale*pdfScale);
+				pDoc.DefaultPageSettings.Margins.Top = (int)(pDoc.DefaultPageSettings.Margins.Top*pkxScale*pdfScale);
 
 				Bitmap bmp;
 				// Every page from 1 to numOfPages goes into the PDF; the FromPage and ToPage
@@ -871,8 +871,8 @@ namespace QuabeLix.PrintManager
 					if(pDoc.DefaultPageSettings.Landscape)
 					{
 						bmp = new Bitmap(
-							(int)(float)pDoc.DefaultPageSettings.PaperSize.Height, 
-							(int)(float)pDoc.DefaultPageSettings.PaperSize.Width);
+							pDoc.DefaultPageSettings.PaperSize.Height, 
+							pDoc.DefaultPageSettings.PaperSize.Width);
 						pdfControl1.StartPage(	(int)(pDoc.DefaultPageSettings.PaperSize.Height/pdfScale), 
 												(int)(pDoc.DefaultPageSettings.PaperSize.Width/pdfScale), 
 												false);
@@ -880,8 +880,8 @@ namespace QuabeLix.PrintManager
 					else
 					{
 						bmp = new Bitmap(
-							(int)(float)pDoc.DefaultPageSettings.PaperSize.Width, 
-							(int)(float)pDoc.DefaultPageSettings.PaperSize.Height);
+							pDoc.DefaultPageSettings.PaperSize.Width, 
+							pDoc.DefaultPageSettings.PaperSize.Height);
 						pdfControl1.StartPage(	(int)(pDoc.DefaultPageSettings.PaperSize.Width/pdfScale), 
 												(int)(pDoc.DefaultPageSettings.PaperSize.Height/pdfScale), 
 												false);
@@ -1003,7 +1003,7 @@ namespace QuabeLix.PrintManager
 					// The right and bottom lines stop 3 pixels short of the scaled page edge, so
 					// they stay inside the panel.
 					float width = 
-						(float)pDoc.DefaultPageSettings.Bounds.Width*prevBoxScale - 3;
+						pDoc.DefaultPageSettings.Bounds.Width*prevBoxScale - 3;
 					drawMargLinesRight(Color.White, false);
 					rightMarPos = e.X;
 					rightMarPos = Math.Min(rightMarPos, width);
@@ -1031,7 +1031,7 @@ namespace QuabeLix.PrintManager
 				if(dragBotMar&&(lastDragPos.Y!=e.Y))
 				{
 					float height = 
-						(float)pDoc.DefaultPageSettings.Bounds.Height*prevBoxScale - 3;
+						pDoc.DefaultPageSettings.Bounds.Height*prevBoxScale - 3;
 					drawMargLinesBot(Color.White, false);
 					botMarPos = e.Y;
 					botMarPos = Math.Min(botMarPos, height);
@@ -1118,9 +1118,9 @@ namespace QuabeLix.PrintManager
 			// bounds the lines were drawn in: they are set first, since under Mono the bounds leave
 			// the margins out.
 			if(dragRightMar)
-				pDoc.DefaultPageSettings.Margins.Right = (int)Math.Round((float)pDoc.DefaultPageSettings.Bounds.Width - (rightMarPos/prevBoxScale));
+				pDoc.DefaultPageSettings.Margins.Right = (int)Math.Round(pDoc.DefaultPageSettings.Bounds.Width - (rightMarPos/prevBoxScale));
 			if(dragBotMar)
-				pDoc.DefaultPageSettings.Margins.Bottom = (int)Math.Round((float)pDoc.DefaultPageSettings.Bounds.Height -(botMarPos/prevBoxScale));
+				pDoc.DefaultPageSettings.Margins.Bottom = (int)Math.Round(pDoc.DefaultPageSettings.Bounds.Height -(botMarPos/prevBoxScale));
 			if(dragLeftMar)
 				pDoc.DefaultPageSettings.Margins.Left = (int)Math.Round(leftMarPos/prevBoxScale);
 			if(dragTopMar)
