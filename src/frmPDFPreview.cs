@@ -833,7 +833,7 @@ namespace QuabeLix.PrintManager
 		private void PDFIt_Click(object sender, System.EventArgs e)
 		{		
 			string Filename;				
-			float pkxScale = 0.72f, pdfScale = 2;
+			float pointsPerHundredthInch = 0.72f, pdfScale = 2;
 			if(toEmail)
 			{
 				Filename = emailFileName;
@@ -856,10 +856,10 @@ namespace QuabeLix.PrintManager
 				Margins margins = pDoc.DefaultPageSettings.Margins;
 				pDoc.DefaultPageSettings.PaperSize = new PaperSize(paperSize.PaperName, paperSize.Width, paperSize.Height);
 				pDoc.DefaultPageSettings.Margins = (Margins)margins.Clone();
-				pDoc.DefaultPageSettings.PaperSize.Width = (int)(pDoc.DefaultPageSettings.PaperSize.Width*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.PaperSize.Height = (int)(pDoc.DefaultPageSettings.PaperSize.Height*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.Margins.Left = (int)(pDoc.DefaultPageSettings.Margins.Left*pkxScale*pdfScale);
-				pDoc.DefaultPageSettings.Margins.Top = (int)(pDoc.DefaultPageSettings.Margins.Top*pkxScale*pdfScale);
+				pDoc.DefaultPageSettings.PaperSize.Width = (int)(pDoc.DefaultPageSettings.PaperSize.Width*pointsPerHundredthInch*pdfScale);
+				pDoc.DefaultPageSettings.PaperSize.Height = (int)(pDoc.DefaultPageSettings.PaperSize.Height*pointsPerHundredthInch*pdfScale);
+				pDoc.DefaultPageSettings.Margins.Left = (int)(pDoc.DefaultPageSettings.Margins.Left*pointsPerHundredthInch*pdfScale);
+				pDoc.DefaultPageSettings.Margins.Top = (int)(pDoc.DefaultPageSettings.Margins.Top*pointsPerHundredthInch*pdfScale);
 
 				Bitmap bmp;
 				// Every page from 1 to numOfPages goes into the PDF; the FromPage and ToPage
